@@ -1,0 +1,36 @@
+using System;
+using DllShare;
+using System.Drawing;
+
+namespace DllExifData
+{
+    public class CPictureData
+    {
+        public CBuffer PictureBuffer { get; set; } = new CBuffer(0);
+        public int PictureDataStart { get; set; }
+
+        public void SetPictureData(CBuffer FileDataBuffer, int Offset)
+        {
+            int nCount = Offset - PictureDataStart + 2;
+
+            this.PictureBuffer = new CBuffer(nCount);
+            Array.Copy(FileDataBuffer.GetBuffer(), PictureDataStart, this.PictureBuffer.GetBuffer(), 0, nCount);
+        }
+
+        public static CPictureData GetPictureDataFromImage(Image Image)
+        {
+            var FileData = new CFileData();
+
+            FileData.GetFileData(Image);
+
+            return FileData.PictureData;
+        }
+
+        public int GetTotalLength()
+        {
+            if (this.PictureBuffer != null) return this.PictureBuffer.GetSize();
+            else return 0;
+        }
+
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+namespace DllExifData;
+
+public class CChangeFileNameData
+{
+  public string CameraName = "";
+
+  public string OldFileName;
+
+  public string MidFileName;
+
+  public string NewFileName;
+
+  public DateTime Date;
+
+  public bool Active = false;
+
+  public CChangeFileNameData()
+  {
+  }
+
+  public CChangeFileNameData(CFileCheckData FileCheckData, string _OldFileName)
+  {
+    if (FileCheckData.EnableTimeTag)
+    {
+      Date = FileCheckData.Date;
+      CameraName = FileCheckData.CameraName;
+    }
+    OldFileName = _OldFileName;
+  }
+
+  public static CChangeFileNameData GetCFD(string FileName)
+  {
+    if (DllShare.CFile.CheckJPGFile(FileName))
+    {
+      CFileCheckData cFileCheckData = new CFileCheckData(FileName);
+      if ((object)cFileCheckData != null && cFileCheckData.EnableTimeTag)
+      {
+        CChangeFileNameData result = new CChangeFileNameData(cFileCheckData, FileName);
+        return result;
+      }
+    }
+    return null;
+  }
+}
+
+public class CChangeFileLengthData
+{
+  public string FileName;
+
+  public int OldFilelength;
+
+  public int NewFilelength;
+}
