@@ -398,7 +398,7 @@ namespace DllExifData
                     TagData.Offset = GpsTagOffsetAddress;
                     break;
                 case 0x201:
-                    TagData.Offset = IFD1OffsetAddress;
+                    TagData.Offset = (uint)(IFD0Buffer.GetSize() - ThumbnailData.Length);   //サムネイルはバッファの最後
                     break;
             }
             if (TagData.DataSize == 0)   //4byte以内に収まる場合

@@ -23,7 +23,7 @@ namespace DllExifData
 
             FileData.GetFileData(Image);
 
-            return FileData.PictureData;
+            return new CPictureData { PictureBuffer = FileData.PictureData.PictureBuffer, PictureDataStart = FileData.PictureData.PictureDataStart };
         }
 
         public int GetTotalLength()
