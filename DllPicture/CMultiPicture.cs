@@ -227,7 +227,7 @@ namespace DllPicture
                 return;
             float Rate = e.Delta > 0 ? 1.1f : 1 / 1.1f;
             Size Size = this.CurrentObject.Size;
-            this.CurrentObject.Size = new Size(Math.Max(1, (int)(Size.Width * Rate)), Math.Max(1, (int)(Size.Height * Rate)));
+            this.CurrentObject.Size = new Size(Math.Max(1, (int)Math.Round(Size.Width * Rate)), Math.Max(1, (int)Math.Round(Size.Height * Rate)));
             this.Changed();
         }
 
