@@ -84,16 +84,17 @@ namespace DllPicture
             float Scale = this.ViewScale();
             e.Graphics.ScaleTransform(Scale, Scale);
             e.Graphics.DrawImage(this.ViewData.Bitmap, 0, 0, ViewSize.Width, ViewSize.Height);
-            StringFormat Format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
             foreach (CPictureObject Text in this.TextObject)
             {
-                if (Text.LabelVertical)
-                    Format.FormatFlags = StringFormatFlags.DirectionVertical;
+                using (StringFormat Format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
                 using (Font Font = new Font(Text.LabelFontFamily, Text.LabelSize))
                 using (Font PixelFont = new Font(Font.FontFamily, Font.Height, GraphicsUnit.Pixel))
                 using (SolidBrush Brush = new SolidBrush(ColorTranslator.FromWin32(Text.LabelLineColor)))
+                {
+                    if (Text.LabelVertical)
+                        Format.FormatFlags = StringFormatFlags.DirectionVertical;
                     e.Graphics.DrawString(Text.Name, PixelFont, Brush, Text.Point1, Format);
-                Format.FormatFlags = 0;
+                }
             }
             if (this.CurrentObject != null)
             {
