@@ -21,6 +21,21 @@ namespace DllPicture
             this.TopMost = true;
             this.Controls.Add(this.L_Count);
             this.ViewTextSet();
+            this.MultiPicture.MouseClick += this.MultiPicture_MouseClick;
+        }
+
+        /// <summary>
+        /// 画面のクリックで本体の窓に移ったキーを、この小窓に戻す
+        /// </summary>
+        private void MultiPicture_MouseClick(object sender, MouseEventArgs e)
+        {
+            this.Activate();
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            this.MultiPicture.MouseClick -= this.MultiPicture_MouseClick;
+            base.OnFormClosed(e);
         }
 
         public void ViewTextSet()
