@@ -237,7 +237,6 @@ namespace DllPicture
         /// </summary>
         protected override void OnMouseClick(MouseEventArgs e)
         {
-            base.OnMouseClick(e);
             float Scale = this.ViewScale();
             Point Point = new Point((int)(e.X / Scale), (int)(e.Y / Scale));
             if (this.StringPaintMode)
@@ -251,6 +250,7 @@ namespace DllPicture
                 this.CurrentObject = this.PictureObject.FindLast(x => new Rectangle(x.Point1, x.Size).Contains(Point));
             }
             this.Changed();
+            base.OnMouseClick(e);
         }
 
         public void SetStringPaintMode(bool Mode)
