@@ -29,7 +29,7 @@ namespace DllPicture
         public CMultiPicture(IContainer Container)
         {
             Container.Add(this);
-            this.ReviewTimer.Tick += (s, e) => { this.ReviewTimer.Stop(); this.Review(); };
+            this.ReviewTimer.Tick += (s, e) => { this.ReviewTimer.Stop(); this.Changed(); };
         }
 
         public void Init(IMultiPicture _Owner, Size Size, Color BackColor)
