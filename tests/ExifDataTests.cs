@@ -98,6 +98,15 @@ namespace Tests
                 Assert.Equal(new Size(160, 120), Image.Size);
                 Assert.Equal(Date.AddHours(1).ToString("yyyy:MM:dd HH:mm:ss") + "\0", Encoding.ASCII.GetString(Image.GetPropertyItem(0x9003).Value));
             }
+            // Exif と GPS の IFD はタグの後ろに次の IFD へのリンク (0) を持ち、値はその後ろ
+            CBuffer APP1 = Back.APP1Data.APP1Buffer;
+            bool Little = Back.APP1Data.LittleEndian;
+            foreach (CTagData Pointer in Back.GetAllTagData(false).Where(x => x.Tag == 0x8769 || x.Tag == 0x8825))
+            {
+                APP1.SetReadPointer(10 + (int)Pointer.Offset);
+                APP1.AddReadPointer(12 * APP1.GetDataUShort(Little));
+                Assert.Equal(0u, APP1.GetDataUInt(Little));
+            }
         }
 
         [Fact]
@@ -120,6 +129,13 @@ namespace Tests
             Back.APP1Data.DeleteTagData(0x9004);    // 無いタグは作られる
             Back.ChangeDateTime(1, new CDateChgMode { DateTime = New.AddDays(1), ChgReqTag36868 = true });
             Assert.Equal(New.AddDays(1), Tag(WriteAndRead(Back), 0x9004).GetTagTime());
+
+            // 時刻タグの無い画像: 撮影日時が無ければ変えず、日付のみの変更は新しい日時で作る
+            CFileData NoExif = Read(Data("noexif.jpg"));
+            NoExif.ChangeDateTime(4, null);
+            Assert.Null(Tag(NoExif, 0x132));
+            NoExif.ChangeDateTime(2, new CDateChgMode { DateTime = New, ChgReqTag306 = true });
+            Assert.Equal(New, Tag(NoExif, 0x132).GetTagTime());
         }
 
         [Fact]
@@ -231,6 +247,7 @@ namespace Tests
             Assert.True(NoExif.ModifyCheck());
             Assert.Empty(NoExif.GetAllTagData(true));
             Assert.Equal(new DateTime(2001, 1, 1), NoExif.GetDateTime());
+            Assert.Contains(WriteAndRead(NoExif).MarkerList, x => x.Marker == 0xffe0);    // APP0 (JFIF) は書き出しても残る
         }
     }
 }

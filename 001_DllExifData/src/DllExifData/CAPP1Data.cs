@@ -126,6 +126,8 @@ namespace DllExifData
             if (ChangeMode == 4)
             {
                 CTagData TagData = TimeList.Find(x => x.Tag == 0x9003);
+                if (TagData == null)    //撮影日時が無ければ変更しない
+                    return;
                 DateTime Time = TagData.GetTagTime();
 
                 DeleteTagData(0x0132);
@@ -325,18 +327,18 @@ namespace DllExifData
                 OffsetAddress += (12 + TagData.DataSize);
 
             ExifTagOffsetAddress = OffsetAddress;   //Exifのデータ開始位置
-            OffsetAddress += 2; //Exifへのオフセット　ExifIFDのタグカウントから
+            OffsetAddress += 2 + 4; //Exifへのオフセット　ExifIFDのタグカウントから + 次のIFDへのオフセット
 
             foreach (CTagData TagData in ExifTagDataList)
                 OffsetAddress += (12 + TagData.DataSize);
             GpsTagOffsetAddress = OffsetAddress;   //Gpsのデータ開始位置
-            OffsetAddress += 2;
+            OffsetAddress += 2 + 4;
             foreach (CTagData TagData in GpsTagDataList)
                 OffsetAddress += (12 + TagData.DataSize);
             if (Thumbnail == true)
             {
                 IFD1OffsetAddress = OffsetAddress;   //IFD1のデータ開始位置
-                OffsetAddress += 2;
+                OffsetAddress += 2 + 4;
                 foreach (CTagData TagData in IFD1TagDataList)
                     OffsetAddress += (12 + TagData.DataSize);
                 OffsetAddress += (uint)ThumbnailData.Length;
@@ -359,13 +361,13 @@ namespace DllExifData
             //ExifBuffer書き出し
             Buffer.SetWritePointer((int)ExifTagOffsetAddress);
             Buffer.SetDataUShort((ushort)ExifTagDataList.Count, LittleEndian);
-            Offset = ExifTagOffsetAddress + (uint)(ExifTagDataList.Count * 12) + 2;
+            Offset = ExifTagOffsetAddress + (uint)(ExifTagDataList.Count * 12) + 2 + 4;
             foreach (CTagData TagData in ExifTagDataList)
                 SetTagData(Buffer, TagData, ref Offset, LittleEndian);
 
             Buffer.SetWritePointer((int)GpsTagOffsetAddress);
             Buffer.SetDataUShort((ushort)GpsTagDataList.Count, LittleEndian);
-            Offset = GpsTagOffsetAddress + (uint)(GpsTagDataList.Count * 12) + 2;
+            Offset = GpsTagOffsetAddress + (uint)(GpsTagDataList.Count * 12) + 2 + 4;
             foreach (CTagData TagData in GpsTagDataList)
                 SetTagData(Buffer, TagData, ref Offset, LittleEndian);
 
@@ -374,7 +376,7 @@ namespace DllExifData
             {
                 Buffer.SetWritePointer((int)IFD1OffsetAddress);
                 Buffer.SetDataUShort((ushort)IFD1TagDataList.Count, LittleEndian);
-                Offset = IFD1OffsetAddress + (uint)(IFD1TagDataList.Count * 12) + 2;
+                Offset = IFD1OffsetAddress + (uint)(IFD1TagDataList.Count * 12) + 2 + 4;
                 foreach (CTagData TagData in IFD1TagDataList)
                     SetTagData(Buffer, TagData, ref Offset, LittleEndian);
 

@@ -32,7 +32,7 @@ namespace DllExifData
         }
         public int GetDataSize()
         {
-            int Ret = 0;
+            int Ret = 2;    //開始マーカー
             if (APP1Data != null)
                 Ret += APP1Data.GetTotalLength();
             if (APP2Data != null)
@@ -164,6 +164,7 @@ namespace DllExifData
                         {
                             FileDataBuffer.SetReadPointer(ReadOffset + 2);
                             MarkerSize = FileDataBuffer.GetDataUShortE() + 2;
+                            APP2Data.AddData(FileDataBuffer, ReadOffset, MarkerSize);   //APP2と同じく書き出す
                         }
                         MarkerList.Add(new CMarkerData(ReadOffset, 0xff00 + Maker, MarkerSize));
                     }

@@ -38,7 +38,6 @@ namespace DllExifData
             // 方向
             Ts = new CTagStrings(TagID.Orientation);
             Ts.TagStrings.Add(new CIntString((UInt16)1, "0行 上 / 0列 左"));
-            Ts.TagStrings.Add(new CIntString((UInt16)1, "0行 上 / 0列 左"));
             Ts.TagStrings.Add(new CIntString((UInt16)2, "0行 上 / 0列 右"));
             Ts.TagStrings.Add(new CIntString((UInt16)3, "0行 下 / 0列 右"));
             Ts.TagStrings.Add(new CIntString((UInt16)4, "0行 下 / 0列 左"));

@@ -153,7 +153,6 @@ namespace DllExifData {
             {
                 CTagRefData crd = new CTagRefData(274, "画像方向");
                 crd.TagStrings.Add(new CUShortString(1, "0行 上 / 0列 左"));
-                crd.TagStrings.Add(new CUShortString(1, "0行 上 / 0列 左"));
                 crd.TagStrings.Add(new CUShortString(2, "0行 上 / 0列 右"));
                 crd.TagStrings.Add(new CUShortString(3, "0行 下 / 0列 右"));
                 crd.TagStrings.Add(new CUShortString(4, "0行 下 / 0列 左"));

@@ -643,8 +643,8 @@ public class CTagData
 
   public void DateTimeChange(int ChangeMode, DateTime DateTime)
   {
-    string contentString = GetContentString();
     string s = DateTime.ToString("yyyy:MM:dd HH:mm:ss");
+    string contentString = GetContentString() ?? s;
     byte[] array = new byte[20];
     switch (ChangeMode)
     {
@@ -673,7 +673,7 @@ public class CTagData
     {
       return "";
     }
-    return "10" + Offset;
+    return (10 + Offset).ToString();
   }
 
   public DateTime GetTagTime()
