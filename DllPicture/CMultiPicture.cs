@@ -135,7 +135,10 @@ namespace DllPicture
             }
             ViewSize = Save.ViewSize;
             ViewDIBBackColor = Color.FromArgb(Save.BackColor);
+            this.ViewData?.Bitmap.Dispose();    // 前の壁紙と画像を解放する
             this.ViewData = new CViewData(ViewSize);
+            foreach (CPictureObject Picture in this.PictureObject)
+                Picture.Image.Dispose();
             this.PictureObject = Save.PictureObject;
             this.TextObject = Save.TextObject;
             this.CurrentObject = null;

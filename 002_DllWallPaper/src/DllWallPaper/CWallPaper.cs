@@ -329,6 +329,7 @@ namespace DllWallPaper
                     tmpFont.Dispose();
                 }
             }
+            g.Dispose();
             return result;
         }
         #endregion
