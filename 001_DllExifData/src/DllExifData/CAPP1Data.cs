@@ -220,7 +220,7 @@ namespace DllExifData
             IFD0Offset = APP1Buffer.GetDataUInt(LittleEndian);
             if (IFD0Offset != 0)
             {
-                APP1Buffer.SetReadPointer(10 + (int)IFD0Offset);
+                APP1Buffer.SetReadPointer(TIFFOffset + (int)IFD0Offset);
                 ushort tagNu = APP1Buffer.GetDataUShort(LittleEndian);
                 for (int f = 0; f < tagNu; f++)
                 {
@@ -240,7 +240,7 @@ namespace DllExifData
                 //Exif データ取得
                 if (Offset != 0)
                 {
-                    APP1Buffer.SetReadPointer(10 + (int)Offset);
+                    APP1Buffer.SetReadPointer(TIFFOffset + (int)Offset);
                     tagNu = APP1Buffer.GetDataUShort(LittleEndian);
                     for (int f = 0; f < tagNu; f++)
                     {
@@ -252,7 +252,7 @@ namespace DllExifData
                 //Gpsデータ取得
                 if (GpsOffset != 0)
                 {
-                    APP1Buffer.SetReadPointer(10 + (int)GpsOffset);
+                    APP1Buffer.SetReadPointer(TIFFOffset + (int)GpsOffset);
                     tagNu = APP1Buffer.GetDataUShort(LittleEndian);
                     for (int f = 0; f < tagNu; f++)
                     {
@@ -266,7 +266,7 @@ namespace DllExifData
                 {
                     uint ThumbnailOffset = 0;
                     uint ThumbnailDataLength = 0;
-                    APP1Buffer.SetReadPointer(10 + (int)IFD1Offset);
+                    APP1Buffer.SetReadPointer(TIFFOffset + (int)IFD1Offset);
                     tagNu = APP1Buffer.GetDataUShort(LittleEndian);
                     for (int f = 0; f < tagNu; f++)
                     {
@@ -281,7 +281,7 @@ namespace DllExifData
                     {
                         Thumbnail = true;
                         ThumbnailData = new byte[ThumbnailDataLength];
-                        Array.Copy(APP1Buffer.GetBuffer(), 10 + ThumbnailOffset, ThumbnailData, 0, ThumbnailDataLength);
+                        Array.Copy(APP1Buffer.GetBuffer(), TIFFOffset + ThumbnailOffset, ThumbnailData, 0, ThumbnailDataLength);
                     }
                 }
             }
@@ -292,8 +292,8 @@ namespace DllExifData
         public void SetFileData()
         {
             CBuffer IFDBuffer = SetIFDBuffer();
-            int TotalSize = 10 + IFDBuffer.GetSize();
-            APP1Buffer = new CBuffer(10 + IFDBuffer.GetSize());
+            int TotalSize = TIFFOffset + IFDBuffer.GetSize();
+            APP1Buffer = new CBuffer(TIFFOffset + IFDBuffer.GetSize());
             SetTIFFHedder();
             APP1Buffer.SetData(IFDBuffer);
         }

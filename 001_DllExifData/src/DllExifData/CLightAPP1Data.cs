@@ -17,7 +17,7 @@ namespace DllExifData
                 uint IFD1Offset = APP1Buffer.GetDataUInt(LittleEndian);
                 if (IFD1Offset != 0)
                 {
-                    APP1Buffer.SetReadPointer(10 + (int)IFD1Offset);
+                    APP1Buffer.SetReadPointer(TIFFOffset + (int)IFD1Offset);
                     int TagNum = APP1Buffer.GetDataUShort(LittleEndian);
                     for (int f = 0; f < TagNum; f++)
                     {
@@ -35,7 +35,7 @@ namespace DllExifData
                     //Exif データ取得
                     if (Offset != 0)
                     {
-                        APP1Buffer.SetReadPointer(10 + (int)Offset);
+                        APP1Buffer.SetReadPointer(TIFFOffset + (int)Offset);
                         int tagNu = APP1Buffer.GetDataUShort(LittleEndian);
                         for (int f = 0; f < tagNu; f++)
                         {
@@ -51,7 +51,7 @@ namespace DllExifData
                     //Gpsデータ取得
                     if (GpsOffset != 0)
                     {
-                        APP1Buffer.SetReadPointer(10 + (int)GpsOffset);
+                        APP1Buffer.SetReadPointer(TIFFOffset + (int)GpsOffset);
                         int tagNu = APP1Buffer.GetDataUShort(LittleEndian);
                         for (int f = 0; f < tagNu; f++)
                         {

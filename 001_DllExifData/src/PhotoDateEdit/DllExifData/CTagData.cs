@@ -266,12 +266,12 @@ public class CTagData
       case 7:
         if (Number > 4)
         {
-          if (10L + Offset + Number > APP1Data.APP1Buffer.GetSize())
+          if ((long)CAPP1DataBase.TIFFOffset + Offset + Number > APP1Data.APP1Buffer.GetSize())
           {
             throw new InvalidDataException("Tag data lies outside the APP1 segment.");
           }
           BufData = new CBuffer((int)Number);
-          BufData.SetData(APP1Data.APP1Buffer, 10 + (int)Offset, (int)Number);
+          BufData.SetData(APP1Data.APP1Buffer, CAPP1DataBase.TIFFOffset + (int)Offset, (int)Number);
           DataSize = Number;
           break;
         }
@@ -281,11 +281,11 @@ public class CTagData
         break;
       case 5:
       case 10:
-        if (10L + Offset + 8L * Number > APP1Data.APP1Buffer.GetSize())
+        if ((long)CAPP1DataBase.TIFFOffset + Offset + 8L * Number > APP1Data.APP1Buffer.GetSize())
         {
           throw new InvalidDataException("Tag data lies outside the APP1 segment.");
         }
-        APP1Data.APP1Buffer.SetReadPointer(10 + (int)Offset);
+        APP1Data.APP1Buffer.SetReadPointer(CAPP1DataBase.TIFFOffset + (int)Offset);
         PointList = new List<Point>();
         for (uint num = 0u; num < Number; num++)
         {
@@ -673,7 +673,7 @@ public class CTagData
     {
       return "";
     }
-    return (10 + Offset).ToString();
+    return (CAPP1DataBase.TIFFOffset + Offset).ToString();
   }
 
   public DateTime GetTagTime()
