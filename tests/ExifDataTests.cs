@@ -201,10 +201,10 @@ namespace Tests
             Assert.True(Camera.JPG && Camera.EnableTimeTag);
             Assert.Equal("Canon EOS 5D", Camera.CameraName);
             Assert.Equal(new DateTime(2024, 5, 3, 10, 20, 30), Camera.Date);
-            Assert.Equal(4, Camera.GpsDagList.Count);
+            Assert.Equal(4, Camera.GpsTagList.Count);
             CFileCheckData Nikon = new CFileCheckData(Data("nikon.jpg"));
             Assert.Equal(6u, Nikon.Rotate);
-            Assert.Null(Nikon.GpsDagList);
+            Assert.Null(Nikon.GpsTagList);
 
             List<CChangeFileNameData> List = new List<CChangeFileNameData> { CChangeFileNameData.GetCFD(Data("camera.jpg")), CChangeFileNameData.GetCFD(Data("nikon.jpg")) };
             FileComp.Sort(List);

@@ -213,7 +213,7 @@ namespace DllExifData
                 return false;
 
             //IFDオフセットの取得
-            uint Offset = 0;
+            uint ExifOffset = 0;
             uint GpsOffset = 0;
             uint IFD1Offset = 0;
             //IFD0データ取得
@@ -228,7 +228,7 @@ namespace DllExifData
                     IFD0TagDataList.Add(Tag);
 
                     if (Tag.Tag == 0x8769)  //Exif
-                        Offset = Tag.Offset;
+                        ExifOffset = Tag.Offset;
                     else if (Tag.Tag == 0x8825)  //Gps
                         GpsOffset = Tag.Offset;
                     else if (Tag.Tag == 0x112)  //Rotate
@@ -238,9 +238,9 @@ namespace DllExifData
                 IFD1Offset = APP1Buffer.GetDataUInt(LittleEndian);
 
                 //Exif データ取得
-                if (Offset != 0)
+                if (ExifOffset != 0)
                 {
-                    APP1Buffer.SetReadPointer(TIFFOffset + (int)Offset);
+                    APP1Buffer.SetReadPointer(TIFFOffset + (int)ExifOffset);
                     tagNu = APP1Buffer.GetDataUShort(LittleEndian);
                     for (int f = 0; f < tagNu; f++)
                     {
@@ -385,11 +385,11 @@ namespace DllExifData
             }
             return Buffer;
         }
-        void SetTagData(CBuffer IFD0Buffer, CTagData TagData, ref uint Offset, Boolean LittleEndian)
+        void SetTagData(CBuffer Buffer, CTagData TagData, ref uint Offset, Boolean LittleEndian)
         {
-            IFD0Buffer.SetDataUShort(TagData.Tag, LittleEndian);
-            IFD0Buffer.SetDataUShort(TagData.Type, LittleEndian);
-            IFD0Buffer.SetDataUInt(TagData.Number, LittleEndian);
+            Buffer.SetDataUShort(TagData.Tag, LittleEndian);
+            Buffer.SetDataUShort(TagData.Type, LittleEndian);
+            Buffer.SetDataUInt(TagData.Number, LittleEndian);
 
             switch (TagData.Tag)
             {
@@ -400,17 +400,17 @@ namespace DllExifData
                     TagData.Offset = GpsTagOffsetAddress;
                     break;
                 case 0x201:
-                    TagData.Offset = (uint)(IFD0Buffer.GetSize() - ThumbnailData.Length);   //サムネイルはバッファの最後
+                    TagData.Offset = (uint)(Buffer.GetSize() - ThumbnailData.Length);   //サムネイルはバッファの最後
                     break;
             }
             if (TagData.DataSize == 0)   //4byte以内に収まる場合
             {
-                TagData.SetTagDataShort(IFD0Buffer, LittleEndian);
+                TagData.SetTagDataShort(Buffer, LittleEndian);
                 return;
             }
             TagData.Offset = Offset;
-            IFD0Buffer.SetDataUInt(TagData.Offset, LittleEndian);
-            TagData.SetTagDataLong(IFD0Buffer, LittleEndian);
+            Buffer.SetDataUInt(TagData.Offset, LittleEndian);
+            TagData.SetTagDataLong(Buffer, LittleEndian);
             Offset += TagData.DataSize;
         }
         #endregion

@@ -21,9 +21,9 @@ namespace DllExifData
                     int MarkerSize = 1;
                     if (FileDataBuffer.GetDataAt(ReadOffset) == 0xff)
                     {
-                        byte Maker = FileDataBuffer.GetDataAt(ReadOffset + 1);
+                        byte Marker = FileDataBuffer.GetDataAt(ReadOffset + 1);
                         MarkerSize = 2;
-                        switch (Maker)
+                        switch (Marker)
                         {
                             case 0xFF:  //jaegeマーカー
                             case 0x00:
@@ -34,7 +34,7 @@ namespace DllExifData
                                 FileDataBuffer.SetReadPointer(ReadOffset + 2);
                                 MarkerSize = FileDataBuffer.GetDataUShortE() + 2;
 
-                                if (Maker == 0xe1)  //APP1
+                                if (Marker == 0xe1)  //APP1
                                 {
                                     if (CheckAPP1.Setuped == false)
                                     {
@@ -60,6 +60,6 @@ namespace DllExifData
         public bool Thumbnail;
         public uint Rotate;
         public bool JPG;
-        public List<CTagData> GpsDagList;
+        public List<CTagData> GpsTagList;
     }
 }

@@ -121,11 +121,11 @@ namespace DllExifData
                 int MarkerSize = 1;
                 if (FileDataBuffer.GetDataAt(ReadOffset) == 0xff)
                 {
-                    UInt16 Maker = FileDataBuffer.GetDataAt(ReadOffset + 1);
+                    UInt16 Marker = FileDataBuffer.GetDataAt(ReadOffset + 1);
                     MarkerSize = 2;
-                    if (Maker != 0xFF && Maker != 0x00)  //jaegeマーカー
+                    if (Marker != 0xFF && Marker != 0x00)  //jaegeマーカー
                     {
-                        switch (Maker)
+                        switch (Marker)
                         {
                             case 0xd9:  //画像データ終了
                                 if (SetPicture == false)
@@ -160,13 +160,13 @@ namespace DllExifData
                                 break;
                         }
                         //以下サイズがあるマーカー
-                        if (Maker == 0xe0 || (Maker >= 0xe3 && Maker <= 0xee))
+                        if (Marker == 0xe0 || (Marker >= 0xe3 && Marker <= 0xee))
                         {
                             FileDataBuffer.SetReadPointer(ReadOffset + 2);
                             MarkerSize = FileDataBuffer.GetDataUShortE() + 2;
                             APP2Data.AddData(FileDataBuffer, ReadOffset, MarkerSize);   //APP2と同じく書き出す
                         }
-                        MarkerList.Add(new CMarkerData(ReadOffset, 0xff00 + Maker, MarkerSize));
+                        MarkerList.Add(new CMarkerData(ReadOffset, 0xff00 + Marker, MarkerSize));
                     }
                 }
                 ReadOffset += MarkerSize;
@@ -176,12 +176,12 @@ namespace DllExifData
         }
         #endregion
         #region データ書き込み
-        public void WriteNewFile(string OldFileNam)
+        public void WriteNewFile(string OldFileName)
         {
             SaveFileDialog SaveFile = new SaveFileDialog();
             SaveFile.Filter = "Image Files(Image Files(*.JPG)|*.JPG";
-            SaveFile.InitialDirectory = Path.GetDirectoryName(OldFileNam);
-            SaveFile.FileName = Path.GetFileName(OldFileNam);
+            SaveFile.InitialDirectory = Path.GetDirectoryName(OldFileName);
+            SaveFile.FileName = Path.GetFileName(OldFileName);
 
             if (SaveFile.ShowDialog() == DialogResult.OK)
                 WriteFile(SaveFile.FileName);

@@ -12,12 +12,12 @@ namespace DllExifData
             {
                 CheckData.JPG = true;
                 List<CTagData> TagList = new List<CTagData>();
-                uint Offset = 0;
+                uint ExifOffset = 0;
                 uint GpsOffset = 0;
-                uint IFD1Offset = APP1Buffer.GetDataUInt(LittleEndian);
-                if (IFD1Offset != 0)
+                uint IFD0Offset = APP1Buffer.GetDataUInt(LittleEndian);
+                if (IFD0Offset != 0)
                 {
-                    APP1Buffer.SetReadPointer(TIFFOffset + (int)IFD1Offset);
+                    APP1Buffer.SetReadPointer(TIFFOffset + (int)IFD0Offset);
                     int TagNum = APP1Buffer.GetDataUShort(LittleEndian);
                     for (int f = 0; f < TagNum; f++)
                     {
@@ -27,15 +27,15 @@ namespace DllExifData
                         else if (Tag.Tag == 0x112)
                             CheckData.Rotate = Tag.Offset;
                         else if (Tag.Tag == 0x8769) //Exif取得
-                            Offset = Tag.Offset;
+                            ExifOffset = Tag.Offset;
                         else if (Tag.Tag == 0x8825) //Gps取得
                             GpsOffset = Tag.Offset;
                     }
 
                     //Exif データ取得
-                    if (Offset != 0)
+                    if (ExifOffset != 0)
                     {
-                        APP1Buffer.SetReadPointer(TIFFOffset + (int)Offset);
+                        APP1Buffer.SetReadPointer(TIFFOffset + (int)ExifOffset);
                         int tagNu = APP1Buffer.GetDataUShort(LittleEndian);
                         for (int f = 0; f < tagNu; f++)
                         {
@@ -59,7 +59,7 @@ namespace DllExifData
                             if (Tag.Tag >= 1 && Tag.Tag <= 4)
                             {
                                 TagList.Add(Tag);
-                                CheckData.GpsDagList = TagList;
+                                CheckData.GpsTagList = TagList;
                             }
                         }
                     }
