@@ -33,11 +33,10 @@ public class CChangeFileNameData
   {
     if (DllShare.CFile.CheckJPGFile(FileName))
     {
-      CFileCheckData cFileCheckData = new CFileCheckData(FileName);
-      if ((object)cFileCheckData != null && cFileCheckData.EnableTimeTag)
+      CFileCheckData FileCheckData = new CFileCheckData(FileName);
+      if (FileCheckData != null && FileCheckData.EnableTimeTag)
       {
-        CChangeFileNameData result = new CChangeFileNameData(cFileCheckData, FileName);
-        return result;
+        return new CChangeFileNameData(FileCheckData, FileName);
       }
     }
     return null;

@@ -235,12 +235,12 @@ public class CTagData
     {
       case 1:
       case 6:
-        Offset = (uint)Buf.GetDataByte();
+        Offset = Buf.GetDataByte();
         Buf.AddReadPointer(3);
         break;
       case 3:
       case 8:
-        Offset = (uint)Buf.GetDataUShort(LittleEndian);
+        Offset = Buf.GetDataUShort(LittleEndian);
         Buf.AddReadPointer(2);
         break;
       default:
@@ -287,11 +287,11 @@ public class CTagData
         }
         APP1Data.APP1Buffer.SetReadPointer(CAPP1DataBase.TIFFOffset + (int)Offset);
         PointList = new List<Point>();
-        for (uint num = 0u; num < Number; num++)
+        for (uint f = 0u; f < Number; f++)
         {
-          int dataInt = APP1Data.APP1Buffer.GetDataInt(APP1Data.LittleEndian);
-          int dataInt2 = APP1Data.APP1Buffer.GetDataInt(APP1Data.LittleEndian);
-          PointList.Add(new Point(dataInt, dataInt2));
+          int Numerator = APP1Data.APP1Buffer.GetDataInt(APP1Data.LittleEndian);
+          int Denominator = APP1Data.APP1Buffer.GetDataInt(APP1Data.LittleEndian);
+          PointList.Add(new Point(Numerator, Denominator));
           DataSize += 8u;
         }
         break;
@@ -339,23 +339,19 @@ public class CTagData
         break;
       case 5:
         {
-          List<Point>.Enumerator enumerator = PointList.GetEnumerator();
-          while (enumerator.MoveNext())
+          foreach (Point Value in PointList)
           {
-            Point current = enumerator.Current;
-            Buffer.SetDataUInt((uint)current.X, LittleEndian);
-            Buffer.SetDataUInt((uint)current.Y, LittleEndian);
+            Buffer.SetDataUInt((uint)Value.X, LittleEndian);
+            Buffer.SetDataUInt((uint)Value.Y, LittleEndian);
           }
           break;
         }
       case 10:
         {
-          List<Point>.Enumerator enumerator = PointList.GetEnumerator();
-          while (enumerator.MoveNext())
+          foreach (Point Value in PointList)
           {
-            Point current = enumerator.Current;
-            Buffer.SetDataInt(current.X, LittleEndian);
-            Buffer.SetDataInt(current.Y, LittleEndian);
+            Buffer.SetDataInt(Value.X, LittleEndian);
+            Buffer.SetDataInt(Value.Y, LittleEndian);
           }
           break;
         }
@@ -370,7 +366,7 @@ public class CTagData
 
   public static ushort[] GetNormalViewTagInit()
   {
-    return new ushort[13]
+    return new ushort[]
     {
       270,
       271,
@@ -474,7 +470,7 @@ public class CTagData
   public string GetContentString()
   {
     bool hexDisp = false;
-    if ((object)CNormalViewTag.NormalViewTag != null)
+    if (CNormalViewTag.NormalViewTag != null)
     {
       hexDisp = CNormalViewTag.NormalViewTag.HexDisp;
     }
@@ -526,13 +522,13 @@ public class CTagData
       case 10:
         {
           StringBuilder stringBuilder = new StringBuilder();
-          for (uint num = 0u; num < Number; num++)
+          for (uint f = 0u; f < Number; f++)
           {
-            Point point = PointList[(int)num];
+            Point point = PointList[(int)f];
             if (Number == 3 && (Tag == 2 || Tag == 4))
             {
               stringBuilder.Append(CFunction.ObjectToString((float)point.X / (float)point.Y));
-              switch (num)
+              switch (f)
               {
                 case 0u:
                   stringBuilder.Append("度");
@@ -554,13 +550,13 @@ public class CTagData
                 text = "0" + text;
               }
               stringBuilder.Append(text);
-              if (num < 2)
+              if (f < 2)
               {
                 stringBuilder.Append(":");
               }
               continue;
             }
-            if (num != 0)
+            if (f != 0)
             {
               stringBuilder.Append(" ; ");
             }
@@ -626,12 +622,11 @@ public class CTagData
     {
       DateTime dateTime = GetTagTime() + ShiftTime;
       string s = dateTime.ToString("yyyy:MM:dd HH:mm:ss");
-      byte[] array = new byte[20];
-      array = Encoding.Default.GetBytes(s);
-      CBuffer cBuffer = new CBuffer(array.Length + 1);
-      cBuffer.SetData(array);
-      cBuffer.SetDataByte(0);
-      BufData = cBuffer;
+      byte[] TagText = Encoding.Default.GetBytes(s);
+      CBuffer Buffer = new CBuffer(TagText.Length + 1);
+      Buffer.SetData(TagText);
+      Buffer.SetDataByte(0);
+      BufData = Buffer;
       ChangeDataLength();
       return true;
     }
@@ -645,25 +640,25 @@ public class CTagData
   {
     string s = DateTime.ToString("yyyy:MM:dd HH:mm:ss");
     string contentString = GetContentString() ?? s;
-    byte[] array = new byte[20];
+    byte[] TagText = new byte[20];
     switch (ChangeMode)
     {
       case 0:
         return;
       case 1:
-        array = Encoding.Default.GetBytes(s);
+        TagText = Encoding.Default.GetBytes(s);
         break;
       case 2:
-        array = Encoding.Default.GetBytes(s.Substring(0, 10) + contentString.Substring(10));
+        TagText = Encoding.Default.GetBytes(s.Substring(0, 10) + contentString.Substring(10));
         break;
       case 3:
-        array = Encoding.Default.GetBytes(contentString.Substring(0, 10) + s.Substring(10));
+        TagText = Encoding.Default.GetBytes(contentString.Substring(0, 10) + s.Substring(10));
         break;
     }
-    CBuffer cBuffer = new CBuffer(array.Length + 1);
-    cBuffer.SetData(array);
-    cBuffer.SetDataByte(0);
-    BufData = cBuffer;
+    CBuffer Buffer = new CBuffer(TagText.Length + 1);
+    Buffer.SetData(TagText);
+    Buffer.SetDataByte(0);
+    BufData = Buffer;
     ChangeDataLength();
   }
 
@@ -726,49 +721,49 @@ public class CTagData
     {
       return null;
     }
-    CTagData cTagData = null;
-    CTagData cTagData2 = null;
-    CTagData cTagData3 = null;
-    CTagData cTagData4 = null;
+    CTagData LatitudeRefTag = null;
+    CTagData LatitudeTag = null;
+    CTagData LongitudeRefTag = null;
+    CTagData LongitudeTag = null;
     foreach (CTagData TagData in TagDataList)
     {
       switch (TagData.Tag)
       {
         case 1:
-          cTagData = TagData;
+          LatitudeRefTag = TagData;
           break;
         case 2:
-          cTagData2 = TagData;
+          LatitudeTag = TagData;
           break;
         case 3:
-          cTagData3 = TagData;
+          LongitudeRefTag = TagData;
           break;
         case 4:
-          cTagData4 = TagData;
+          LongitudeTag = TagData;
           break;
       }
     }
-    if ((object)cTagData == null || (object)cTagData2 == null || (object)cTagData3 == null || (object)cTagData4 == null)
+    if (LatitudeRefTag == null || LatitudeTag == null || LongitudeRefTag == null || LongitudeTag == null)
     {
       return null;
     }
-    double num = cTagData2.GetLatLongTagData();
-    if (cTagData.GetContentString() == "S")
+    double Latitude = LatitudeTag.GetLatLongTagData();
+    if (LatitudeRefTag.GetContentString() == "S")
     {
-      num = 0.0 - num;
+      Latitude = 0.0 - Latitude;
     }
-    double num2 = cTagData4.GetLatLongTagData();
-    if (cTagData3.GetContentString() == "W")
+    double Longitude = LongitudeTag.GetLatLongTagData();
+    if (LongitudeRefTag.GetContentString() == "W")
     {
-      num2 = 0.0 - num2;
+      Longitude = 0.0 - Longitude;
     }
-    return CFunction.ObjectToString(num) + "," + CFunction.ObjectToString(num2);
+    return CFunction.ObjectToString(Latitude) + "," + CFunction.ObjectToString(Longitude);
   }
 
   private double GetLatLongTagData()
   {
-    double num = (double)PointList[0].X / (double)PointList[0].Y;
-    num += (double)PointList[1].X / (double)PointList[1].Y / 60.0;
-    return num + (double)PointList[2].X / (double)PointList[2].Y / 3600.0;
+    double Ret = (double)PointList[0].X / (double)PointList[0].Y;
+    Ret += (double)PointList[1].X / (double)PointList[1].Y / 60.0;
+    return Ret + (double)PointList[2].X / (double)PointList[2].Y / 3600.0;
   }
 }
