@@ -175,8 +175,7 @@ namespace DllExifData
         {
             DeleteTagData(0x131);
             CTagData NewData = new CTagData(0x131);
-            Encoding Enc8 = Encoding.Default;
-            byte[] TagText = Enc8.GetBytes(AppName);
+            byte[] TagText = Encoding.Default.GetBytes(AppName);
             CBuffer Buffer = new CBuffer(TagText.Length + 1);
             Buffer.SetData(TagText);
             Buffer.SetDataByte(0);
@@ -292,7 +291,6 @@ namespace DllExifData
         public void SetFileData()
         {
             CBuffer IFDBuffer = SetIFDBuffer();
-            int TotalSize = TIFFOffset + IFDBuffer.GetSize();
             APP1Buffer = new CBuffer(TIFFOffset + IFDBuffer.GetSize());
             SetTIFFHedder();
             APP1Buffer.SetData(IFDBuffer);

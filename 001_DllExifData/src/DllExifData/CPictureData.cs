@@ -11,10 +11,10 @@ namespace DllExifData
 
         public void SetPictureData(CBuffer FileDataBuffer, int Offset)
         {
-            int nCount = Offset - PictureDataStart + 2;
+            int Length = Offset - PictureDataStart + 2;
 
-            this.PictureBuffer = new CBuffer(nCount);
-            Array.Copy(FileDataBuffer.GetBuffer(), PictureDataStart, this.PictureBuffer.GetBuffer(), 0, nCount);
+            this.PictureBuffer = new CBuffer(Length);
+            Array.Copy(FileDataBuffer.GetBuffer(), PictureDataStart, this.PictureBuffer.GetBuffer(), 0, Length);
         }
 
         public static CPictureData GetPictureDataFromImage(Image Image)
