@@ -229,7 +229,7 @@ namespace DllWallPaper
                     default:
                         break;
                 }
-                Image img = Image.FromStream(((CDIBData)this.PB_Picture.ViewData).GetBitMapDataAll());
+                Image img = Image.FromStream(this.PB_Picture.ViewData.GetBitMapDataAll());
                 this.GetSaveImage(img, this.PB_Picture.TextObject);
                 img.Save(saveFileDialog1.FileName, SaveFormat);
                 img.Dispose();
@@ -284,11 +284,10 @@ namespace DllWallPaper
         /// </summary>
         private Image GetSaveImage(Image image, List<CPictureObject> TextObjects)
         {
-            Image result = image;
             Font tmpFont;
             SolidBrush tmpBrush;
 
-            Graphics g = Graphics.FromImage(result);
+            Graphics g = Graphics.FromImage(image);
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
 
             CPictureObject tmp;
@@ -330,7 +329,7 @@ namespace DllWallPaper
                 }
             }
             g.Dispose();
-            return result;
+            return image;
         }
         #endregion
 
@@ -377,7 +376,7 @@ namespace DllWallPaper
                 sb,
                 0);
 
-            Image img = Image.FromStream(((CDIBData)this.PB_Picture.ViewData).GetBitMapDataAll());
+            Image img = Image.FromStream(this.PB_Picture.ViewData.GetBitMapDataAll());
             this.GetSaveImage(img, this.PB_Picture.TextObject);
             string savefile = CApp.GetUserAppDataPath() + @"\DATA\TestPicture.jpg";
             img.Save(savefile, ImageFormat.Jpeg);
@@ -473,7 +472,7 @@ namespace DllWallPaper
             {
                 CMultiPicture.ViewSize = tmpDlg.NewSize;
                 PB_Picture.ViewData = new CViewData(CMultiPicture.ViewSize);
-                this.PB_Picture.PictureMoveInit((CDIBData)this.PB_Picture.ViewData);
+                this.PB_Picture.PictureMoveInit(this.PB_Picture.ViewData);
                 Review();
             }
         }
