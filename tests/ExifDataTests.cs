@@ -40,7 +40,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job1_ReadsTagsByNameAndValueAndThumbnail()
+        public void ReadsTagsByNameAndValueAndThumbnail()
         {
             CFileData FileData = Read(Data("camera.jpg"));
             Assert.Equal("Canon EOS 5D", FileData.GetCameraName());
@@ -59,7 +59,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job2_ReadsPictureDataFromImage()
+        public void ReadsPictureDataFromImage()
         {
             using (Image Image = Image.FromFile(Data("camera.jpg")))
             {
@@ -77,7 +77,7 @@ namespace Tests
         [Theory]
         [InlineData("camera.jpg")]     // ビッグエンディアン (MM)
         [InlineData("nikon.jpg")]      // リトルエンディアン (II)
-        public void Job3_ShiftTimeWritesNewDatesSamePictureAndThumbnail(string Name)
+        public void ShiftTimeWritesNewDatesSamePictureAndThumbnail(string Name)
         {
             CFileData FileData = Read(Data(Name));
             DateTime Date = FileData.GetDateTime();
@@ -139,7 +139,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job4_CleanAndWrite()
+        public void CleanAndWrite()
         {
             CFileData FileData = Read(Data("camera.jpg"));
             FileData.APP1Data.DeleteTagData(Tag(FileData, 0x131));
@@ -164,7 +164,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job4_StandardSettingsAppliedByWriteFile()
+        public void StandardSettingsAppliedByWriteFile()
         {
             CFileData FileData = Read(Data("camera.jpg"));
             CTagData MakerNote = new CTagData(37500);
@@ -195,7 +195,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job5_QuickCheckAndShootingOrder()
+        public void QuickCheckAndShootingOrder()
         {
             CFileCheckData Camera = new CFileCheckData(Data("camera.jpg"));
             Assert.True(Camera.JPG && Camera.EnableTimeTag);
@@ -218,7 +218,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job6_GpsPositionAndHemispheres()
+        public void GpsPositionAndHemispheres()
         {
             CFileData FileData = Read(Data("camera.jpg"));
             Assert.Equal("35.681236,139.767125", CTagData.GetGoogleMapPosition(FileData.GetGpsTagsData(false)));

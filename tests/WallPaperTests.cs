@@ -80,7 +80,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job7_OpensEmptyCanvasWithCountAndWpdAssociation()
+        public void OpensEmptyCanvasWithCountAndWpdAssociation()
         {
             Assert.Equal(new Size(800, 600), this.Picture.ViewData.Bitmap.Size);
             Assert.Equal("画像: 0 枚\nテキスト: 0 個", this.SidePanel());
@@ -88,7 +88,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job8_AddsDroppedPictureFilesOnly()
+        public void AddsDroppedPictureFilesOnly()
         {
             this.Drop(ExifDataTests.Data("camera.jpg"));
             this.Drop(this.Temp);
@@ -98,7 +98,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job9_ClickMakesCurrentThenKeysMoveAndRemoveWheelScales()
+        public void ClickMakesCurrentThenKeysMoveAndRemoveWheelScales()
         {
             this.Drop(ExifDataTests.Data("camera.jpg"));
             this.Drop(ExifDataTests.Data("nikon.jpg"));
@@ -123,7 +123,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job10_TextModeAsksForTextAndPlacesIt()
+        public void TextModeAsksForTextAndPlacesIt()
         {
             this.Menu("TSMI_テキスト追加");
             Assert.True(this.Picture.GetStringPaintMode());
@@ -141,7 +141,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job11_SizeDialogResizesWallPaperAndKeepsPicturesInside()
+        public void SizeDialogResizesWallPaperAndKeepsPicturesInside()
         {
             this.Drop(ExifDataTests.Data("camera.jpg"));
             for (int f = 0; f < 40; f++)
@@ -160,7 +160,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job12_SavedPictureHasBackgroundPicturesAndTexts()
+        public void SavedPictureHasBackgroundPicturesAndTexts()
         {
             CMultiPicture.ViewDIBBackColor = Color.Red;
             this.Drop(ExifDataTests.Data("camera.jpg"));
@@ -176,7 +176,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job13_OpensSavedDataBackAndRejectsOtherFiles()
+        public void OpensSavedDataBackAndRejectsOtherFiles()
         {
             CMultiPicture.ViewDIBBackColor = Color.Blue;
             this.Drop(ExifDataTests.Data("camera.jpg"));
@@ -206,7 +206,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job14_FullScreenArrowKeysMoveOtherKeyReturns()
+        public void FullScreenArrowKeysMoveOtherKeyReturns()
         {
             this.Drop(ExifDataTests.Data("camera.jpg"));
             this.Menu("TSMI_全画面表示");
@@ -220,7 +220,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job15_PreviewSetsWallPaperAndPutsOldOneBack()
+        public void PreviewSetsWallPaperAndPutsOldOneBack()
         {
             SystemParametersInfo(0x14, 0, new StringBuilder("/old/wallpaper.jpg"), 3);
             this.Menu("TSMI_プレビュー");
