@@ -25,7 +25,7 @@ namespace DllExifData
                         MarkerSize = 2;
                         switch (Marker)
                         {
-                            case 0xFF:  //jaegeマーカー
+                            case 0xFF:  //JPEGマーカー
                             case 0x00:
                             case 0xd8:
                             case 0xd9:

@@ -123,7 +123,7 @@ namespace DllExifData
                 {
                     UInt16 Marker = FileDataBuffer.GetDataAt(ReadOffset + 1);
                     MarkerSize = 2;
-                    if (Marker != 0xFF && Marker != 0x00)  //jaegeマーカー
+                    if (Marker != 0xFF && Marker != 0x00)  //JPEGマーカー
                     {
                         switch (Marker)
                         {
@@ -211,9 +211,9 @@ namespace DllExifData
             {
                 if (CBaseSet.ErazeMakerNote == true)            //「標準設定」MakerNoteメーカー独自情報削除"
                     APP1Data.MakerNoteClr();
-                if (CBaseSet.UpdateAppName == true)             //「標準設定」IDF0:情報更新アプリケーション名"
+                if (CBaseSet.UpdateAppName == true)             //「標準設定」IFD0:情報更新アプリケーション名"
                     APP1Data.SetAppName(CBaseSet.AppName);
-                if (CBaseSet.FileChangeTimeUpdate == true)      //「標準設定」IDF0:情報更新時刻"
+                if (CBaseSet.FileChangeTimeUpdate == true)      //「標準設定」IFD0:情報更新時刻"
                     APP1Data.SetFileChangeTime();
             }
         }
