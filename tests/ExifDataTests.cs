@@ -103,7 +103,7 @@ namespace Tests
             bool Little = Back.APP1Data.LittleEndian;
             foreach (CTagData Pointer in Back.GetAllTagData(false).Where(x => x.Tag == 0x8769 || x.Tag == 0x8825))
             {
-                APP1.SetReadPointer(10 + (int)Pointer.Offset);
+                APP1.SetReadPointer(CAPP1DataBase.TIFFOffset + (int)Pointer.Offset);
                 APP1.AddReadPointer(12 * APP1.GetDataUShort(Little));
                 Assert.Equal(0u, APP1.GetDataUInt(Little));
             }
